@@ -45,6 +45,7 @@ public class DailyBonusManager : MonoBehaviour {
 	}
 
 	void Start () {
+		initDailyBonus ();
 	}
 	
 	/// <summary>
@@ -169,8 +170,8 @@ public class DailyBonusManager : MonoBehaviour {
 				int lastClaimedDayValue = lastClaimedDay[2] * 10000 + lastClaimedDay[0] * 100 + lastClaimedDay[1];
 
 				if(currentDayValue > lastClaimedDayValue) {
-					// On a new day, a streak sitting at the last list index still cannot claim.
-					if(completedDayCount < goDailyBonusList.Length - 1) {
+					// On a new day, any streak index within the list can claim.
+					if(completedDayCount < goDailyBonusList.Length) {
 						canClaim = true;
 					}
 				}

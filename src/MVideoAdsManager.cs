@@ -106,7 +106,7 @@ public class MVideoAdsManager : MonoBehaviour {
 		}
 	}
 
-	public bool IsVideoReady(bool skippable){
+	public bool IsVideoReady(bool skippable = false){
 		if (skippable) {
 			return Advertisement.isInitialized && Advertisement.IsReady (skippableZoneId);
 		}

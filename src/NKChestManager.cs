@@ -42,6 +42,7 @@ public class NKChestManager : MonoBehaviour {
             MVideoAdsManager.Instance.onVideoComplete += OnVideoAdPlaybackResult;
         }
 
+        initComponents();
         checkChestStates();
     }
 

@@ -219,9 +219,6 @@ namespace Player {
 
 			double damage = BRIVEVEL.NKPlayerUpgradeManager.Instance.GetWeaponDamage ();
 
-			damageData.damage = damage;
-			damageData.critChance = MMaskManager.Instance.GetWeaponCriticalRate ();
-			
 			switch (type) {
 			case 0: // normal
 				break;
@@ -239,6 +236,9 @@ namespace Player {
 			} else if (mmActivated) { // damage boost
 				damage *= 3;
 			}
+
+			damageData.damage = damage;
+			damageData.critChance = MMaskManager.Instance.GetWeaponCriticalRate ();
 			
 			if (mTargeting.GetTargetCount () > 0) {
 				// The target list is fetched again on every pass, so changes made during the loop

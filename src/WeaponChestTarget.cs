@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the transform that AnimateArc flies to.
+/// </summary>
+public class WeaponChestTarget : MonoBehaviour {
+	public static Transform go;
+
+	void Awake() {
+		go = transform;
+	}
+}
