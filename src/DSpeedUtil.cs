@@ -24,9 +24,9 @@ public class DSpeedUtil : MonoBehaviour
 	public void IncreaseSpeed ()
 	{
 		// Animation speed steps by 0.05 and run speed by 0.4 together, so from 1 and 6 ten steps
-		// reach 1.5 and 10. Float drift may allow one extra step past the limit.
+		// reach 1.5 and 10. Each step is rounded to two decimals so float drift allows no extra step.
 		if (currSpeed < maxSpeed) {
-			currSpeed += 0.05f;
+			currSpeed = (float)System.Math.Round(currSpeed + 0.05f, 2);
 			currMoveSpeed += 0.4f;
 			updateSpeedLabel ();
 		}
@@ -36,7 +36,7 @@ public class DSpeedUtil : MonoBehaviour
 	public void DecreaseSpeed ()
 	{
 		if (currSpeed > minSpeed) {
-			currSpeed -= 0.05f;
+			currSpeed = (float)System.Math.Round(currSpeed - 0.05f, 2);
 			currMoveSpeed -= 0.4f;
 			updateSpeedLabel ();
 		}

@@ -27,4 +27,12 @@ public abstract class GameTest
 
 	protected static GameObject Find(string name) { return EngineLoop.FindAny(name); }
 	protected static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
+	protected static MHitpoints Hp(string name) { return Get<MHitpoints>(name); }
+	protected static string Text(string name) { return Get<UnityEngine.UI.Text>(name).text; }
+
+	/// <summary>Hits an agent as an attack would, without a crit.</summary>
+	protected static void Hit(string name, double damage)
+	{
+		Find(name).SendMessage("TakeDamage", new DamageModel { damage = damage, critChance = 0f }, SendMessageOptions.DontRequireReceiver);
+	}
 }
