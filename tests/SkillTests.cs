@@ -49,6 +49,8 @@ public class SkillTests : GameTest
 		Assert.True(Get<Button>("Skill0").interactable);
 		Assert.Equal("", Text("Skill0Timer"));
 		Assert.Equal(1f, Get<Slider>("Skill0Slider").value);
+		Run("click DirectSkill", "wait 0.1");
+		Assert.Equal("skill1", Get<Animator>("Model").state);
 	}
 
 	[Fact]
