@@ -68,7 +68,6 @@ namespace UnityEngine
 			EngineLoop.objects.Add(this);
 			foreach (var t in types) if (t != typeof(RectTransform)) AddComponent(t);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
@@ -114,11 +113,6 @@ namespace UnityEngine
 				received |= EngineLoop.Call(mb, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.Log("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public static GameObject Find(string name)
-		{
-			return EngineLoop.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 	}
 
@@ -171,21 +165,21 @@ namespace UnityEngine
 			set { localPosition = _parent == null ? value : value - _parent.position; }
 		}
 
-		public Transform parent { get { return _parent; } set { SetParent(value); } }
-
-		public void SetParent(Transform value)
+		public Transform parent
 		{
-			var world = position;
-			bool was = gameObject.activeInHierarchy;
-			if (_parent != null) _parent.children.Remove(this);
-			_parent = value;
-			if (value != null) value.children.Add(this);
-			position = world;
-			if (was != gameObject.activeInHierarchy) EngineLoop.Changed(gameObject, !was);
+			get { return _parent; }
+			set
+			{
+				var world = position;
+				bool was = gameObject.activeInHierarchy;
+				if (_parent != null) _parent.children.Remove(this);
+				_parent = value;
+				if (value != null) value.children.Add(this);
+				position = world;
+				if (was != gameObject.activeInHierarchy) EngineLoop.Changed(gameObject, !was);
+			}
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 
