@@ -22,17 +22,16 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) { return Alive(a) || Alive(b) ? ReferenceEquals(a, b) : true; }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static Object Instantiate(Object original)
+		public static T Instantiate<T>(T original) where T : Object
 		{
-			var go = original as GameObject ?? ((Component)original).gameObject;
+			var go = original as GameObject ?? (original as Component).gameObject;
 			var map = new Dictionary<Object, Object>();
 			var clone = EngineLoop.CloneTree(go, map);
 			clone.name = go.name + "(Clone)";
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component && !(pair.Key is Transform)) EngineLoop.CopyFields(pair.Key, pair.Value, map);
 			EngineLoop.Activated(clone);
-			return map[original];
+			return (T)map[original];
 		}
 
 		public static void Destroy(Object o) { EngineLoop.pendingDestroy.Add(o); }
@@ -122,7 +121,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 	}
 
