@@ -10,9 +10,6 @@ using UnityStandardAssets.CrossPlatformInput;
 
 public static class Scenes
 {
-	public const string MaskLifeSteal = "com.telderen.nonstopknight_mask_madness";
-	public const string MaskTripleDamage = "com.telderen.nonstopknight_mask_majora";
-
 	public static void Register()
 	{
 		EngineLoop.RegisterScene(0, BuildMenu);
@@ -192,8 +189,8 @@ public static class Scenes
 		masks.potionLabel = Label("PotionLabel", skills);
 		Skill("Skill0", skills, 0, 8f, 30f);
 		Skill("Skill1", skills, 1, 12f, 40f);
-		Btn("MaskLifeSteal", skills, () => masks.ActivateMask(MaskLifeSteal));
-		Btn("MaskTripleDamage", skills, () => masks.ActivateMask(MaskTripleDamage));
+		Btn("MaskLifeSteal", skills, () => masks.ActivateMask(MPlayer.MASK_LIFE_STEAL));
+		Btn("MaskTripleDamage", skills, () => masks.ActivateMask(MPlayer.MASK_DAMAGE_BOOST));
 		var skillController = Add<PSkillController>("SkillController");
 		Btn("DirectSkill", skills, () => skillController.ExecuteSkill(1));
 

@@ -10,6 +10,9 @@ namespace Player {
 	/// level-complete flow.
 	/// </summary>
 	public class MPlayer : MAgent {
+		public const string MASK_LIFE_STEAL = "com.telderen.nonstopknight_mask_madness";
+		public const string MASK_DAMAGE_BOOST = "com.telderen.nonstopknight_mask_majora";
+
 		public PTargeting mTargeting;
 		public HeroAnimationController mAnimation;
 		public MStatController mStats;
@@ -352,10 +355,10 @@ namespace Player {
 		/// </summary>
 		private void onMaskActivated(string type){
 			switch (type) {
-			case "com.telderen.nonstopknight_mask_madness":
+			case MASK_LIFE_STEAL:
 				momActivated = true;
 				break;
-			case "com.telderen.nonstopknight_mask_majora":
+			case MASK_DAMAGE_BOOST:
 				mmActivated = true;
 				break;
 			default:
@@ -365,10 +368,10 @@ namespace Player {
 		
 		private void onMaskBuffEnded(string type){
 			switch (type) {
-			case "com.telderen.nonstopknight_mask_madness":
+			case MASK_LIFE_STEAL:
 				momActivated = false;
 				break;
-			case "com.telderen.nonstopknight_mask_majora":
+			case MASK_DAMAGE_BOOST:
 				mmActivated = false;
 				break;
 			default:
