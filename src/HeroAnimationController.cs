@@ -60,7 +60,7 @@ public class HeroAnimationController : MonoBehaviour {
 
 	public void SeekTarget() {
 		canMove = true;
-		stopAttack();
+		StopAttackAnim();
 		inCombatProp.Value = false;
 	}
 
@@ -91,10 +91,6 @@ public class HeroAnimationController : MonoBehaviour {
 	}
 
 	public void StopAttackAnim() {
-		stopAttack();
-	}
-
-	void stopAttack() {
 		if (isAttacking) {
 			isAttacking = false;
 			animation.Play("idle");

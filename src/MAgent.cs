@@ -6,7 +6,7 @@ using UnityEngine;
 public class MAgent : MonoBehaviour {
 	public MHitpoints mHitPoints;
 
-	protected virtual void Awake() {
+	void Awake() {
 		if (mHitPoints == null) {
 			mHitPoints = GetComponent<MHitpoints>();
 		}

@@ -16,7 +16,8 @@ namespace Lean
 
 		public static GameObject Spawn(GameObject prefab)
 		{
-			return Spawn(prefab, prefab ? prefab.transform.localPosition : Vector3.zero, Quaternion.identity, null);
+			if (prefab == null) return null;
+			return Spawn(prefab, prefab.transform.localPosition, Quaternion.identity, null);
 		}
 
 		public static GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent = null)

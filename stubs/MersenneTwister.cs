@@ -14,8 +14,6 @@ namespace NPack
 				mt[mti] = 1812433253U * (mt[mti - 1] ^ (mt[mti - 1] >> 30)) + (uint)mti;
 		}
 
-		public MersenneTwister() : this(System.Environment.TickCount) { }
-
 		public uint NextUInt32()
 		{
 			if (mti >= N)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,8 +17,6 @@ namespace BRIVEVEL
 		public Image healthFillImage;
 		public Text goldLabel;
 
-		private double gold;
-
 		void Awake ()
 		{
 			Instance = this;
@@ -33,15 +30,14 @@ namespace BRIVEVEL
 		public void addPlayerGold (double value)
 		{
 			// DailyBonusManager adds its souls to the same stored purse, so it is read first.
-			gold = PlayerPrefs.GetInt (VALDANIXConstants.PLAYER_GOLD, 0) + value;
+			double gold = PlayerPrefs.GetInt (VALDANIXConstants.PLAYER_GOLD, 0) + value;
+			PlayerPrefs.SetInt (VALDANIXConstants.PLAYER_GOLD, (int)gold);
 			goldLabel.text = NKNumber.format (gold);
-			savePlayerGold (false);
 		}
 
 		public void savePlayerGold (bool save)
 		{
-			gold = Math.Max (gold, PlayerPrefs.GetInt (VALDANIXConstants.PLAYER_GOLD, 0));
-			PlayerPrefs.SetInt (VALDANIXConstants.PLAYER_GOLD, (int)gold);
+			// The purse is stored on every change; true also writes the prefs out.
 			if (save) {
 				PlayerPrefs.Save ();
 			}

@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			var go = original as GameObject ?? (original as Component).gameObject;
+			var go = original as GameObject;
 			var map = new Dictionary<Object, Object>();
 			var clone = EngineLoop.CloneTree(go, map);
 			clone.name = go.name + "(Clone)";
@@ -104,14 +104,11 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!this || !activeInHierarchy) return;
-			bool received = false;
 			foreach (var mb in components.OfType<MonoBehaviour>().ToList())
-				received |= EngineLoop.Call(mb, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.Log("SendMessage " + methodName + " has no receiver!");
+				EngineLoop.Call(mb, methodName, value);
 		}
 	}
 
@@ -139,7 +136,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { EngineLoop.Schedule(time, () => EngineLoop.Call(this, methodName, null), this, methodName); }
 		public void CancelInvoke(string methodName) { EngineLoop.timers.RemoveAll(t => t.owner == this && t.method == methodName); }
-		public void CancelInvoke() { EngineLoop.timers.RemoveAll(t => t.owner == this); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -345,7 +341,6 @@ namespace UnityEngine
 				foreach (var c in g.components) c.destroyed = true;
 			}
 			go.transform.parent = null;
-			timers.RemoveAll(t => t.owner != null && !t.owner);
 		}
 
 		internal static void Schedule(float delay, Action action, MonoBehaviour owner = null, string method = null)
@@ -366,8 +361,8 @@ namespace UnityEngine
 			routines.Add(co);
 		}
 
-		/// <summary>Calls a script's method by name, whatever its access, as Unity sends messages; false when it has none.</summary>
-		internal static bool Call(MonoBehaviour mb, string name, object arg)
+		/// <summary>Calls a script's method by name, whatever its access, as Unity sends messages.</summary>
+		internal static void Call(MonoBehaviour mb, string name, object arg)
 		{
 			MethodInfo m;
 			var type = mb.GetType();
@@ -378,10 +373,9 @@ namespace UnityEngine
 						.FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
 				methods[(type, name)] = m;
 			}
-			if (m == null || !mb) return false;
+			if (m == null || !mb) return;
 			try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Debug.Log("Exception in " + type.Name + "." + name + ": " + e.InnerException); }
-			return true;
 		}
 
 		static void Triggers()
@@ -423,12 +417,7 @@ namespace UnityEngine
 			map[src] = go;
 			map[src.transform] = go.transform;
 			foreach (var c in src.components.Where(c => !(c is Transform)))
-			{
-				var copy = (Component)Activator.CreateInstance(c.GetType());
-				copy.gameObject = go;
-				go.components.Add(copy);
-				map[c] = copy;
-			}
+				map[c] = go.AddComponent(c.GetType());
 			foreach (var child in src.transform.children)
 			{
 				var cc = CloneTree(child.gameObject, map).transform;
@@ -453,20 +442,6 @@ namespace UnityEngine
 		{
 			Object mapped;
 			if (v is Object o) return map.TryGetValue(o, out mapped) ? mapped : o;
-			if (v is Array a)
-			{
-				var copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) copy.SetValue(Remap(a.GetValue(i), map), i);
-				return copy;
-			}
-			if (v is IList list && v.GetType().IsGenericType)
-			{
-				var copy = (IList)Activator.CreateInstance(v.GetType());
-				foreach (var item in list) copy.Add(Remap(item, map));
-				return copy;
-			}
-			if (v != null && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false) && !(v is string))
-				return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
 			return v;
 		}
 	}
