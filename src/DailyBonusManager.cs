@@ -81,7 +81,8 @@ public class DailyBonusManager : MonoBehaviour {
 		if (canClaimToday ()) {
 			DateTime t = DateTime.Today;
 
-			PlayerPrefs.SetString (LAST_BONUS_CLAIMED_DATE_KEY, t.ToString(DATE_FORMAT));
+			lastBonusDateClaimed = t.ToString(DATE_FORMAT);
+			PlayerPrefs.SetString (LAST_BONUS_CLAIMED_DATE_KEY, lastBonusDateClaimed);
 
 			int storedValue = PlayerPrefs.GetInt (SOULS_COLLECTED_KEY, 0);
 			// completedDayCount indexes dailyBonusPoints, so that array needs an entry for every

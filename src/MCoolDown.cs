@@ -54,10 +54,10 @@ public class MCoolDown : MonoBehaviour {
             return;
         }
 
-        if (index.Equals(100) && MStaminaManager.Instance.onSkillUsed(skillStamCost))
+        if (index.Equals(100))
         {
             var playerPotionCount = PlayerPrefs.GetInt(VALDANIXConstants.PLAYER_POTION_COUNT, 0);
-            if (playerPotionCount > 0)
+            if (playerPotionCount > 0 && MStaminaManager.Instance.onSkillUsed(skillStamCost))
             {
                 // The potion is spent only when a player manager exists, so the saved count and
                 // the use count stay unchanged without one.

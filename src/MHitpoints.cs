@@ -202,10 +202,10 @@ public class MHitpoints : MonoBehaviour {
             isDead = true;
         }
 
-        // Outside combat, each hit restarts the 2 s wait before regeneration resumes.
+        // Outside combat, each hit stops a running regeneration and restarts the 2 s wait.
         if (playerAutoRegen && !isInCombat)
         {
-            DOTween.Complete(tweenRegenID);
+            DOTween.Kill(tweenRegenID);
             CancelInvoke("autoRegenHealth");
             Invoke("autoRegenHealth", 2f);
         }
@@ -214,7 +214,7 @@ public class MHitpoints : MonoBehaviour {
     public void cancelAutoRegenInvoke()
     {
         isInCombat = true;
-        DOTween.Pause(tweenRegenID);
+        DOTween.Kill(tweenRegenID);
         CancelInvoke("autoRegenHealth");
     }
 
@@ -244,18 +244,20 @@ public class MHitpoints : MonoBehaviour {
 
     void onRegenHealthTick(double num)
     {
+        double healed = num - hitpoints;
         hitpoints = num;
-        // Every 15th tick shows the sum of the rounded values passed in, then clears the sum.
+        // Every 15th tick shows the hit points healed since the last shown sum, on the ×1000
+        // scale of damage text, then clears the sum.
         if(healthTickCounter % 15 != 0)
         {
             healthTickCounter += 1;
-            accumulatedTickHealth += (System.Math.Round(num, 0));
+            accumulatedTickHealth += healed;
         }
         else
         {
             healthTickCounter = 1;
-            accumulatedTickHealth += (System.Math.Round(num, 0));
-            mText.Add("+ " + NKNumber.format(accumulatedTickHealth), Color.green, 0.1f);
+            accumulatedTickHealth += healed;
+            mText.Add("+ " + NKNumber.format(accumulatedTickHealth*1000), Color.green, 0.1f);
             accumulatedTickHealth = 0;
         }
         if (onHealthUpdate != null)

@@ -22,10 +22,10 @@ public class PWeaponHandler : MonoBehaviour
 
     public void SpawnWeapon(string _weapon)
     {
-        // One weapon per hand: the previous instance is removed before spawning.
+        // One weapon per hand: the previous instance goes back to its pool before spawning.
         if (weapon)
         {
-            Destroy(weapon);
+            LeanPool.Despawn(weapon);
             weapon = null;
         }
         string wRes = _weapon;

@@ -114,6 +114,11 @@ namespace DG.Tweening
 			foreach (var t in active.Where(t => Equals(t.id, id))) t.paused = true;
 		}
 
+		public static void Kill(object id)
+		{
+			foreach (var t in active.Where(t => Equals(t.id, id)).ToList()) { active.Remove(t); t.killed = true; }
+		}
+
 		public static void Complete(object id)
 		{
 			foreach (var t in active.Where(t => Equals(t.id, id)).ToList())

@@ -20,11 +20,19 @@ namespace UniRx
 			}
 		}
 
-		/// <summary>Calls onNext at once with the current value, then on every change.</summary>
-		public void Subscribe(Action<T> onNext)
+		/// <summary>Calls onNext at once with the current value, then on every change until disposed.</summary>
+		public IDisposable Subscribe(Action<T> onNext)
 		{
 			observers.Add(onNext);
 			onNext(value);
+			return new Subscription(() => observers.Remove(onNext));
 		}
+	}
+
+	class Subscription : IDisposable
+	{
+		readonly Action dispose;
+		public Subscription(Action dispose) { this.dispose = dispose; }
+		public void Dispose() { dispose(); }
 	}
 }

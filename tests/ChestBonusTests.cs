@@ -113,7 +113,8 @@ public class ChestBonusTests : GameTest
 		Assert.True(Find("DailyBonusDialog").activeSelf);
 		Assert.True(Find("Day1").activeSelf);
 		Assert.False(Find("Day2").activeSelf);
-		Run("click ClaimBonus", "wait 1");
+		// The video dialog opened before the claim pays nothing more once the day is claimed.
+		Run("click DoubleBonus", "click ClaimBonus", "click DailyVideoConfirm", "wait 1");
 		Assert.Equal(150, PlayerPrefs.GetInt(VALDANIXConstants.PLAYER_GOLD, 0));
 		Assert.Equal(1, PlayerPrefs.GetInt(ProgressKey, 0));
 		Assert.Equal("you  got  100 soul chest!", Text("PointsLabel"));

@@ -34,6 +34,11 @@ public class CombatTests : GameTest
 		Assert.Equal(Hp("Hero").GetTotalHitPoints(), Hp("Hero").GetHitPoints());
 		Assert.True(Find("Wave1_Enemy1").activeSelf);
 		Assert.Equal(0.5 * 1.15 * 1.15, Hp("Wave1_Enemy1").GetTotalHitPoints(), 4);
+
+		// The respawned hero heals once per potion, not once per spawn.
+		Hit("Hero", 5);
+		Run("click Potion");
+		Assert.Equal(9, Hp("Hero").GetHitPoints(), 5);
 	}
 
 	[Fact]
@@ -118,5 +123,11 @@ public class CombatTests : GameTest
 		Assert.Equal(10, Hp("Hero").GetHitPoints(), 5);
 		Assert.Equal(1f, Get<Slider>("HealthBar").value, 3);
 		Assert.Equal(Color.green, Get<Image>("HealthFill").color);
+
+		// A hit during the regeneration lowers the hit points instead of ending it at full.
+		Hit("Hero", 3);
+		Run("wait 2.5");
+		Hit("Hero", 3);
+		Assert.InRange(Hp("Hero").GetHitPoints(), 4, 7);
 	}
 }

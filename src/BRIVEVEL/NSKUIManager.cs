@@ -22,9 +22,9 @@ namespace BRIVEVEL
 
 			// Raises both camera viewports by 30% of screen height, with height kept at 1, to make
 			// room for the panel. The game also slows to 70% speed.
-			DOTween.To (setCameraY, mainCamera.rect.y, 0.3f, 0.3f);
-			DOTween.To (setUICameraY, uiCamera.rect.y, 0.3f, 0.3f);
-			DOTween.To (setGameTimeScale, Time.timeScale, 0.7f, 0.25f);
+			DOTween.To (setCameraY, mainCamera.rect.y, 0.3f, 0.3f).SetId (this);
+			DOTween.To (setUICameraY, uiCamera.rect.y, 0.3f, 0.3f).SetId (this);
+			DOTween.To (setGameTimeScale, Time.timeScale, 0.7f, 0.25f).SetId (this);
 		}
 
 		public void HideStore(float targetPos)
@@ -36,8 +36,9 @@ namespace BRIVEVEL
 			});
 
 
-			// These start from the current values, so hiding halfway through a show continues from
-			// wherever the show reached.
+			// These start from the current values, so hiding halfway through a show stops the show's
+			// tweens and continues from wherever they reached.
+			DOTween.Kill (this);
 			DOTween.To (setCameraY, mainCamera.rect.y, 0.0f, 0.15f);
 			DOTween.To (setUICameraY, uiCamera.rect.y, 0.0f, 0.15f);
 			DOTween.To (setGameTimeScale, Time.timeScale, 1, 0.1f);

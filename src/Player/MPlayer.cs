@@ -45,6 +45,9 @@ namespace Player {
 
 		private GameObject fxInstnace;
 
+		private System.IDisposable movementSubscription;
+		private System.IDisposable inCombatSubscription;
+
 		/// <summary>
 		/// Each subscription here has a matching removal in OnDisable. Keep them paired.
 		/// </summary>
@@ -73,7 +76,7 @@ namespace Player {
 		}
 
 		private void initPlayer() {
-			mAnimation.movementProp.Subscribe (isMoving => {
+			movementSubscription = mAnimation.movementProp.Subscribe (isMoving => {
 				if(isMoving){
 					// Weapon trails fade out while moving and show while standing.
 					leftTrail.StopSmoothly(1f);
@@ -84,7 +87,7 @@ namespace Player {
 				}
 			});
 			
-			mAnimation.inCombatProp.Subscribe(inCombat =>{
+			inCombatSubscription = mAnimation.inCombatProp.Subscribe(inCombat =>{
 				if(inCombat){
 					// Auto-regen is paused in combat and restarted when combat ends.
 					mHitPoints.cancelAutoRegenInvoke();
@@ -117,6 +120,12 @@ namespace Player {
             if (MMaskManager.Instance) {
 				MMaskManager.Instance.onMaskActive -= onMaskActivated;
 				MMaskManager.Instance.onBuffDeactivated -= onMaskBuffEnded;
+			}
+
+			mAnimation.OnPlayerHealed -= onPlayerHealed;
+			if (movementSubscription != null) {
+				movementSubscription.Dispose ();
+				inCombatSubscription.Dispose ();
 			}
 
 			// Destroyed on disable because OnEnable creates a fresh instance.
@@ -200,9 +209,9 @@ namespace Player {
 			float newVal = ((float)currentHP / (float)totalHP);
 			float prevVal = BRIVEVEL.NKPlayerManager.Instance.playerHealthSlider.value;
 			
-			// Pausing the earlier tween stops it writing the slider, so the new tween starts from
+			// Killing the earlier tween stops it writing the slider, so the new tween starts from
 			// the shown value.
-			DOTween.Pause ("health_tween");
+			DOTween.Kill ("health_tween");
 			
 			DOTween.To (onHealthUpdateTick, prevVal, newVal, 0.3f).SetId ("health_tween");
 		}

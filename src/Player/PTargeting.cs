@@ -118,7 +118,7 @@ namespace Player
                 _inRangeTargets.RemoveAt(i);
             }
 
-            currentTarget = getTargetFromTargetList(currentTarget);
+            currentTarget = getTargetFromTargetList(target);
             if (currentTarget)
             {
                 animationController.target = currentTarget;
