@@ -19,7 +19,7 @@ namespace DG.Tweening
 		internal float duration, elapsed;
 		internal Ease ease = Ease.OutQuad;
 		internal TweenCallback onComplete;
-		internal bool paused, killed, started;
+		internal bool killed, started;
 		internal Action start;
 		internal Action<float> apply;
 
@@ -78,7 +78,7 @@ namespace DG.Tweening
 		{
 			foreach (var t in active.ToList())
 			{
-				if (t.paused || t.killed) continue;
+				if (t.killed) continue;
 				t.elapsed += dt;
 				t.Goto(t.elapsed);
 				if (t.elapsed >= t.duration) { active.Remove(t); t.Finish(); }
@@ -109,24 +109,9 @@ namespace DG.Tweening
 
 		public static Sequence Sequence() { return Add(new Sequence(), 0f, null, null); }
 
-		public static void Pause(object id)
-		{
-			foreach (var t in active.Where(t => Equals(t.id, id))) t.paused = true;
-		}
-
 		public static void Kill(object id)
 		{
 			foreach (var t in active.Where(t => Equals(t.id, id)).ToList()) { active.Remove(t); t.killed = true; }
-		}
-
-		public static void Complete(object id)
-		{
-			foreach (var t in active.Where(t => Equals(t.id, id)).ToList())
-			{
-				active.Remove(t);
-				t.Goto(t.duration);
-				t.Finish();
-			}
 		}
 	}
 
