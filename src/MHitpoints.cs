@@ -140,8 +140,8 @@ public class MHitpoints : MonoBehaviour {
 
     public void TakeDamage(DamageModel damageData)
     {
-        double ogDamage = damageData.damage;
-        float pcTotal = damageData.critChance;
+        double damage = damageData.damage;
+        float critChance = damageData.critChance;
         Color color = Color.white;
 
         var isDodge = false;
@@ -150,7 +150,7 @@ public class MHitpoints : MonoBehaviour {
             double reduction = NKPlayerUpgradeManager.Instance.GetArmorReduction();
             // Armor lowers player damage, but never below 0.23. For example, damage 1.0 with
             // reduction 0.9 becomes 0.23.
-            ogDamage = ogDamage > reduction ? (ogDamage - reduction) > 0.23 ? (ogDamage - reduction) : 0.23 : 0.23;
+            damage = damage > reduction ? (damage - reduction) > 0.23 ? (damage - reduction) : 0.23 : 0.23;
             color = Color.red;
             if (MMaskManager.Instance)
             {
@@ -161,16 +161,16 @@ public class MHitpoints : MonoBehaviour {
         bool isCrit = false;
         //check dmg for crit based on crit chance
         float dice = Random.Range(1f, 100f);
-        if (dice <= pcTotal)
+        if (dice <= critChance)
         {
-            ogDamage *= damageData.critMultiplier;
+            damage *= damageData.critMultiplier;
             color = new Color(229f / 255f, 109f / 255f, 0f);
             isCrit = true;
         }
 
         // The value shown is damage × 1000. For example, 0.23 displays as the formatted value of
         // 230.
-        double finalDamage = ogDamage*1000;
+        double finalDamage = damage*1000;
         string valueToDisplay = NKNumber.format(finalDamage);
 
         if (isDodge)
@@ -179,7 +179,7 @@ public class MHitpoints : MonoBehaviour {
         }else
         {
             // Hit points are clamped at 0, so the exact-zero death check below can match.
-            hitpoints = (hitpoints - ogDamage) >= 0 ? (hitpoints - ogDamage) : 0;
+            hitpoints = (hitpoints - damage) >= 0 ? (hitpoints - damage) : 0;
             if (isCrit)
             {
                 mText.fontSize = 18;

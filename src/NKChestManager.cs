@@ -132,17 +132,17 @@ public class NKChestManager : MonoBehaviour {
         bool canShowVideo = false;
         // Bonus is the higher of the two upgrade costs times 5, or times 8 when a video is ready;
         // with costs 200 and 150 that gives 1000 without a video and 1600 with one.
-        int mutliplierTrigger = 5;
+        int bonusMultiplier = 5;
 
         if (MVideoAdsManager.Instance != null && MVideoAdsManager.Instance.IsVideoReady()) {
             canShowVideo = true;
-            mutliplierTrigger = 8;
+            bonusMultiplier = 8;
         }
 
         if (wCost >= aCost) {
-            bonusGold = wCost * mutliplierTrigger;
+            bonusGold = wCost * bonusMultiplier;
         } else {
-            bonusGold = aCost * mutliplierTrigger;
+            bonusGold = aCost * bonusMultiplier;
         }
 
         // With a video, the gold is granted only from the video-complete callback, using the
@@ -205,20 +205,20 @@ public class NKChestManager : MonoBehaviour {
         // randomItemIndex indexes weaponList as well as weaponImageList, so both arrays must stay
         // the same length and in the same order, or the shown icon will not match the weapon
         // granted.
-        WeaponModel temp = weaponList[randomItemIndex];
+        WeaponModel template = weaponList[randomItemIndex];
         // A fresh copy is built so that scaling the damage below leaves the shared template in
         // weaponList untouched for later rolls.
         weaponAcquired = new WeaponModel();
-        weaponAcquired.name = temp.name;
-        weaponAcquired.minDamage = temp.minDamage;
-        weaponAcquired.maxDamage = temp.maxDamage;
-        weaponAcquired.criticalRating = temp.criticalRating;
-        weaponAcquired.description = temp.description;
-        weaponAcquired.weaponResource = temp.weaponResource;
+        weaponAcquired.name = template.name;
+        weaponAcquired.minDamage = template.minDamage;
+        weaponAcquired.maxDamage = template.maxDamage;
+        weaponAcquired.criticalRating = template.criticalRating;
+        weaponAcquired.description = template.description;
+        weaponAcquired.weaponResource = template.weaponResource;
 
         //Calculate Damage Score
-        double minDamageMultiplier = weaponAcquired.minDamage * NKLevelManager.Instance.GetCurrentLevel();
-        double maxDamageMultiplier = weaponAcquired.maxDamage * NKLevelManager.Instance.GetCurrentLevel();
+        double scaledMinDamage = weaponAcquired.minDamage * NKLevelManager.Instance.GetCurrentLevel();
+        double scaledMaxDamage = weaponAcquired.maxDamage * NKLevelManager.Instance.GetCurrentLevel();
 
         double leftOldMin = MMaskManager.Instance.leftWeapon.weaponData.minDamage;
         double leftOldMax = MMaskManager.Instance.leftWeapon.weaponData.maxDamage;
@@ -227,34 +227,34 @@ public class NKChestManager : MonoBehaviour {
         double rightOldMax = MMaskManager.Instance.rightWeapon.weaponData.maxDamage;
 
         //Show Delta (Compare New and Old Stats)
-        weaponAcquired.minDamage = minDamageMultiplier;
-        weaponAcquired.maxDamage = maxDamageMultiplier;
+        weaponAcquired.minDamage = scaledMinDamage;
+        weaponAcquired.maxDamage = scaledMaxDamage;
 
-        Color lhand = Color.white;
-        Color rhand = Color.white;
+        Color leftHandColor = Color.white;
+        Color rightHandColor = Color.white;
 
         // Only maxDamage decides the colour: green when the roll beats this hand, red when it is
         // worse, white when equal.
-        if (maxDamageMultiplier > leftOldMax) {
-            lhand = Color.green;
-        } else if(maxDamageMultiplier < leftOldMax) {
-            lhand = Color.red;
+        if (scaledMaxDamage > leftOldMax) {
+            leftHandColor = Color.green;
+        } else if(scaledMaxDamage < leftOldMax) {
+            leftHandColor = Color.red;
         }
 
-        if (maxDamageMultiplier > rightOldMax){
-            rhand = Color.green;
-        } else if(maxDamageMultiplier < rightOldMax) {
-            rhand = Color.red;
+        if (scaledMaxDamage > rightOldMax){
+            rightHandColor = Color.green;
+        } else if(scaledMaxDamage < rightOldMax) {
+            rightHandColor = Color.red;
         }
 
         oldLeftDamageLabel.text = string.Format("Physical: {0} ~ {1}", leftOldMin, leftOldMax);
         oldRightDamageLabel.text = string.Format("Physical: {0} ~ {1}", rightOldMin, rightOldMax);
 
-        newLeftDamageLabel.text = string.Format("Physical: {0} ~ {1}", minDamageMultiplier, maxDamageMultiplier);
-        newLeftDamageLabel.color = lhand;
+        newLeftDamageLabel.text = string.Format("Physical: {0} ~ {1}", scaledMinDamage, scaledMaxDamage);
+        newLeftDamageLabel.color = leftHandColor;
 
-        newRightDamageLabel.text = string.Format("Physical: {0} ~ {1}", minDamageMultiplier, maxDamageMultiplier);
-        newRightDamageLabel.color = rhand;
+        newRightDamageLabel.text = string.Format("Physical: {0} ~ {1}", scaledMinDamage, scaledMaxDamage);
+        newRightDamageLabel.color = rightHandColor;
 
         nameLabel.text = weaponAcquired.name;
         damageLabel.text = string.Format("Physical: {0} ~ {1}", weaponAcquired.minDamage, weaponAcquired.maxDamage);

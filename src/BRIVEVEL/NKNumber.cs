@@ -170,14 +170,13 @@ namespace BRIVEVEL
                 suffix = "inf";
             }
 
-            //001 is for no comma version
-            string newNumS001 = string.Format("{0:0.###}", newNum);
+            string formatted = string.Format("{0:0.###}", newNum);
             // Within the scaled range the longest text is "999.999", seven characters. Only
             // negative input or the last branch can exceed that, and the cut drops digits without
             // rounding.
-            if(newNumS001.Length>7) newNumS001 = newNumS001.Substring(0, 7);//seven letters version
+            if(formatted.Length>7) formatted = formatted.Substring(0, 7);//seven letters version
 
-            return newNumS001 + suffix;
+            return formatted + suffix;
 
         }
     }

@@ -22,8 +22,8 @@ namespace Player {
 
 		public Renderer[] playerMat;
 
-		private bool momActivated;
-		private bool mmActivated;
+		private bool lifeStealActivated;
+		private bool damageBoostActivated;
 
 		[SerializeField]
 		private MPlayerManualControl playerManualControl;
@@ -43,7 +43,7 @@ namespace Player {
 		[SerializeField]
 		private GameObject meshEffectPrefab;
 
-		private GameObject fxInstnace;
+		private GameObject fxInstance;
 
 		private System.IDisposable movementSubscription;
 		private System.IDisposable inCombatSubscription;
@@ -99,13 +99,13 @@ namespace Player {
 		}
 
 		private void initPlayerFX() {
-			fxInstnace = GameObject.Instantiate(meshEffectPrefab) as GameObject;
+			fxInstance = GameObject.Instantiate(meshEffectPrefab) as GameObject;
 			// Needs at least one entry in playerMat. The effect follows that renderer.
-			fxInstnace.transform.parent = playerMat[0].transform;
-			fxInstnace.transform.localPosition = Vector3.zero;
-			fxInstnace.transform.localRotation = new Quaternion();
+			fxInstance.transform.parent = playerMat[0].transform;
+			fxInstance.transform.localPosition = Vector3.zero;
+			fxInstance.transform.localRotation = new Quaternion();
 
-			PSMeshRendererUpdater psm = fxInstnace.GetComponent<PSMeshRendererUpdater>();
+			PSMeshRendererUpdater psm = fxInstance.GetComponent<PSMeshRendererUpdater>();
 			psm.UpdateMeshEffect (this.gameObject);
 		}
 
@@ -129,8 +129,8 @@ namespace Player {
 			}
 
 			// Destroyed on disable because OnEnable creates a fresh instance.
-			if (fxInstnace) {
-				Destroy(fxInstnace);
+			if (fxInstance) {
+				Destroy(fxInstance);
 			}
 		}
 
@@ -243,9 +243,9 @@ namespace Player {
 			}
 
 			// buffs
-			if (momActivated) { // lif steal
+			if (lifeStealActivated) {
 				mHitPoints.SetLifeSteal (damage);
-			} else if (mmActivated) { // damage boost
+			} else if (damageBoostActivated) {
 				damage *= 3;
 			}
 
@@ -268,9 +268,9 @@ namespace Player {
 			double damage = BRIVEVEL.NKPlayerUpgradeManager.Instance.GetWeaponDamage ();
 
 			// buffs
-			if (momActivated) { // lif steal
+			if (lifeStealActivated) {
 				mHitPoints.SetLifeSteal (damage);
-			} else if (mmActivated) { // damage boost
+			} else if (damageBoostActivated) {
 				// Here the boost is applied before damageData is filled, so targets receive triple
 				// damage.
 				damage *= 3;
@@ -365,10 +365,10 @@ namespace Player {
 		private void onMaskActivated(string type){
 			switch (type) {
 			case MASK_LIFE_STEAL:
-				momActivated = true;
+				lifeStealActivated = true;
 				break;
 			case MASK_DAMAGE_BOOST:
-				mmActivated = true;
+				damageBoostActivated = true;
 				break;
 			default:
 				break;
@@ -378,10 +378,10 @@ namespace Player {
 		private void onMaskBuffEnded(string type){
 			switch (type) {
 			case MASK_LIFE_STEAL:
-				momActivated = false;
+				lifeStealActivated = false;
 				break;
 			case MASK_DAMAGE_BOOST:
-				mmActivated = false;
+				damageBoostActivated = false;
 				break;
 			default:
 				break;
