@@ -79,7 +79,7 @@ public class AnimateArc : MonoBehaviour {
 
         if (targetGO == Target.COIN) {
             UIGooldRoot.go.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.5f, 10, 1f).OnComplete(()=>{
-                UIGooldRoot.go.localScale = new Vector3(1f, 1f, 1f);
+                UIGooldRoot.go.localScale = Vector3.one;
             });
 		}else if(targetGO == Target.WEAPON_CHEST){
 			BRIVEVEL.NKLevelManager.Instance.chestManager.ShowWeaponChest();

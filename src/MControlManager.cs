@@ -49,7 +49,7 @@ public class MControlManager : MonoBehaviour {
 
 	private void updateControlState() {
 		// A stored 0 or a missing key means auto; any other value means manual.
-		isAutoBattle = PlayerPrefs.GetInt(VALDANIXConstants.OPTIONS_CONTROL_TOGGLE_STATE, 0) == 0? true : false;
+		isAutoBattle = PlayerPrefs.GetInt(VALDANIXConstants.OPTIONS_CONTROL_TOGGLE_STATE, 0) == 0;
 		autoBattleImage.sprite = (isAutoBattle)? autoBattleSprites[0] : autoBattleSprites[1];
 
 		uiAuto.SetActive(isAutoBattle);

@@ -65,7 +65,7 @@ public class MHitpoints : MonoBehaviour {
     void initAgent()
     {
         // An object counts as the player when its tag is "player", in any letter case.
-        isPlayer = this.gameObject.tag.ToLower().Equals("player") ? true : false;
+        isPlayer = this.gameObject.tag.ToLower().Equals("player");
         if (!isPlayer)
         {
             //Apply HP for enemy upon scene dynamic load
@@ -121,7 +121,7 @@ public class MHitpoints : MonoBehaviour {
     void initHudText()
     {
         //spawn txt object
-        hudTextParent = (GameObject)LeanPool.Spawn(HTPrefab, new Vector3(1f, 1f, 1f), Quaternion.Euler(0f, 0f, 0f), HUDRoot.go.transform);
+        hudTextParent = LeanPool.Spawn(HTPrefab, Vector3.one, Quaternion.identity, HUDRoot.go.transform);
         textManager = hudTextParent.GetComponent<VALDANIXTextManager>();
         if (textManager.mText == null)
         {
@@ -275,7 +275,7 @@ public class MHitpoints : MonoBehaviour {
     {
         // The displayed amount uses the same ×1000 scale as damage text.
         double finalHealth = health*1000;
-        hitpoints += (health);
+        hitpoints += health;
         hitpoints = hitpoints <= totalhitpoints ? hitpoints : totalhitpoints;
         mText.Add("+ " + NKNumber.format(finalHealth), Color.green, 0.1f);
         

@@ -28,13 +28,12 @@ public class MMainMenu : MonoBehaviour {
     void initComponents()
     {
         int musicPlayableInt = PlayerPrefs.GetInt(VALDANIXConstants.OPTIONS_SOUND_TOGGLE_STATE, 1);
-        var isMusicPlayable = musicPlayableInt == 1 ? true : false;
+        var isMusicPlayable = musicPlayableInt == 1;
         AudioListener.volume = isMusicPlayable ? 1 : 0;
     }
 
     void NewUpdateInit()
     {
-        var currentPotionCount = PlayerPrefs.GetInt(VALDANIXConstants.PLAYER_POTION_COUNT, 0);
         if (!PlayerPrefs.HasKey(VALDANIXConstants.PLAYER_POTION_COUNT))
         {
             PlayerPrefs.SetInt(VALDANIXConstants.PLAYER_POTION_COUNT, 1);

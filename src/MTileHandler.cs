@@ -13,7 +13,7 @@ public class MTileHandler : MonoBehaviour {
     void OnEnable()
     {
         // A stored value of 0, which is also the default when nothing is saved, means auto-battle.
-        bool isAutoBattleControl = PlayerPrefs.GetInt(VALDANIXConstants.OPTIONS_CONTROL_TOGGLE_STATE, 0) == 0 ? true : false;
+        bool isAutoBattleControl = PlayerPrefs.GetInt(VALDANIXConstants.OPTIONS_CONTROL_TOGGLE_STATE, 0) == 0;
         wallColliderContainer.SetActive(!isAutoBattleControl);
 
         // The listener is added on enable and removed on disable, so a disabled tile does not

@@ -54,8 +54,8 @@ public class NKChestManager : MonoBehaviour {
         int hasWeaponChest = PlayerPrefs.GetInt(VALDANIXConstants.PLAYER_PENDING_WEAPON, 0);
         int hasGoldChest = PlayerPrefs.GetInt(VALDANIXConstants.PLAYER_PENDING_GOLD, 0);
 
-        weaponChestGO.SetActive( hasWeaponChest == 1 ? true : false);
-        goldChestGO.SetActive(hasGoldChest == 1 ? true : false);
+        weaponChestGO.SetActive( hasWeaponChest == 1);
+        goldChestGO.SetActive(hasGoldChest == 1);
     }
 
     void OnDestroy(){
@@ -102,7 +102,7 @@ public class NKChestManager : MonoBehaviour {
         PlayerPrefs.SetInt(VALDANIXConstants.PLAYER_PENDING_WEAPON, 1);
         weaponChestGO.transform.DOPunchScale(new Vector3(0.5f, 0.5f, 0.5f), 0.5f, 10, 1.0f).OnComplete(delegate() {
             // Resets the scale after the punch so the chest ends at its normal size.
-            weaponChestGO.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            weaponChestGO.transform.localScale = Vector3.one;
         });
     }
 
@@ -113,7 +113,7 @@ public class NKChestManager : MonoBehaviour {
         goldChestGO.SetActive(true);
         PlayerPrefs.SetInt(VALDANIXConstants.PLAYER_PENDING_GOLD, 1);
         goldChestGO.transform.DOPunchScale(new Vector3(0.5f, 0.5f, 0.5f), 0.5f, 10, 1.0f).OnComplete(delegate() {
-            goldChestGO.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            goldChestGO.transform.localScale = Vector3.one;
         });
     }
 
@@ -269,20 +269,17 @@ public class NKChestManager : MonoBehaviour {
     /// Setting the new weapon from the random outcome
     /// </summary>
     public void HideRandomWeaponDialog(){
-        bool isLeftHand = false;
         // The scaled copy is saved, so the stored weapon keeps the level-scaled damage it was
         // rolled with.
         string weaponJsonString = JsonConvert.SerializeObject(weaponAcquired);
 
         if (toggleEquipLeft.isOn) {
             PlayerPrefs.SetString(VALDANIXConstants.LEFT_WEAPON_MODEL, weaponJsonString);
-            isLeftHand = true;
 
             MMaskManager.Instance.leftWeapon.weaponData = weaponAcquired;
             MMaskManager.Instance.leftWeaponHandler.SpawnWeapon(weaponAcquired.weaponResource);
         } else if (toggleEquipRight.isOn) {
             PlayerPrefs.SetString(VALDANIXConstants.RIGHT_WEAPON_MODEL, weaponJsonString);
-            isLeftHand = false;
 
             MMaskManager.Instance.rightWeapon.weaponData = weaponAcquired;
             MMaskManager.Instance.rightWeaponHandler.SpawnWeapon(weaponAcquired.weaponResource);

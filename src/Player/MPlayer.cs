@@ -99,7 +99,7 @@ namespace Player {
 		}
 
 		private void initPlayerFX() {
-			fxInstance = GameObject.Instantiate(meshEffectPrefab) as GameObject;
+			fxInstance = GameObject.Instantiate(meshEffectPrefab);
 			// Needs at least one entry in playerMat. The effect follows that renderer.
 			fxInstance.transform.parent = playerMat[0].transform;
 			fxInstance.transform.localPosition = Vector3.zero;
